@@ -526,10 +526,7 @@ namespace Diplomatie
             Point posN = _D.getNPC().getCase(NPC);
             int dist = _D.getNPC().getDEX(NPC) / 5 + 1;
 
-            // Feeds grid coordinates into posToCase as if they were a screen position, so the
-            // distance test uses converted, not raw, cell values.
-            Point posF = _D.posToCase(new Vector2(pos.X, pos.Y));
-            int distN = _D.getMap().getDistance(posF, posN);
+            int distN = _D.getMap().getDistance(pos, posN);
 
             if (distN <= dist)
             {

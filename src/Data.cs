@@ -609,9 +609,8 @@ namespace Diplomatie
             // direction and its two neighbours. For example, with 6 directions and dir 2, the
             // values 7 to 9 become 1, 2 and 3.
             if (area == 3) return new Point(dir+5,dir+7);
-            // Area 6 runs from 0 to nb inclusive, so with 6 directions direction 0 is hit twice
-            // (once as 0 and once as 6).
-            if (area == 6) return new Point(0,nb);
+            // Area 6 covers each direction once.
+            if (area == 6) return new Point(0,nb-1);
             return new Point(-1,-1);
         }
         /// <summary>

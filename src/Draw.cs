@@ -127,7 +127,7 @@ namespace Diplomatie
                         {
                             _DrawSlave.draw(_DrawSlave._TMini, pos, color, 0.5f, 0f); //mode mini
                             drawMiniMap(pos);
-                            int time = this._D.getPlayTime();
+                            int time = 300 - this._D.getPlayTime();
                             _DrawSlave.draw("" + time, new Vector2(pos.X + 10, pos.Y + 90), Color.White, 0.5f);
                         }
                         else
@@ -142,8 +142,7 @@ namespace Diplomatie
                         drawMiniMap(pos);
                         full = true;
                         int time = this._D.getPlayTime();
-                        // The free slot shows the round time counting down from 300; a playing
-                        // player's minimap panel above shows the elapsed play time instead.
+                        // The round time counts down from 300, as on a player's own minimap panel.
                         time = 300 - time;
                         _DrawSlave.draw("" + time, new Vector2(pos.X + 10, pos.Y + 90), Color.White, 0.5f);
                     }

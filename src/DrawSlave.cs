@@ -157,9 +157,7 @@ namespace Diplomatie
         private void doDraw(String s, Vector2 pos, Color c, float scale)
         {
             pos = new Vector2(pos.X * _G.getScale(), pos.Y * _G.getScale());
-            // Always draws white in the Damage font; the colour argument is not applied here.
-            // draw2 honours the colour.
-            _Batch.DrawString(_Font2, s, pos, Color.White, 0, Vector2.Zero, scale * _G.getScale(), SpriteEffects.None, 0);
+            _Batch.DrawString(_Font, s, pos, c, 0, Vector2.Zero, scale * _G.getScale(), SpriteEffects.None, 0);
         }
 
         internal void draw(Texture2D image, Vector2 pos)
