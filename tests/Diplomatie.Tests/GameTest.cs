@@ -1,0 +1,109 @@
+using System;
+using System.IO;
+using System.Reflection;
+using Diplomatie;
+using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.GamerServices;
+using Microsoft.Xna.Framework.Input;
+using Xunit;
+
+// MonoGame holds one Game at a time: the tests run one after another.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Diplomatie.Tests
+{
+    /// <summary>
+    /// Starts the game as Program.Main does, in its own save folder, and feeds it pad presses the
+    /// way UI.checkControl reads them.
+    /// </summary>
+    public abstract class GameTest : IDisposable
+    {
+        internal Game1 G;
+        protected readonly string Saves = Path.Combine(Path.GetTempPath(), "diplomatie-" + Guid.NewGuid());
+
+        protected GameTest()
+        {
+            // The storage stand-in keeps its containers under XDG_DATA_HOME.
+            Environment.SetEnvironmentVariable("XDG_DATA_HOME", Saves);
+            G = start();
+        }
+
+        internal static Game1 start()
+        {
+            Game1 g = new Game1();
+            g.FirstInit();
+            g.IsFixedTimeStep = false;
+            g.RunOneFrame();
+            return g;
+        }
+
+        public void Dispose()
+        {
+            G.Dispose();
+            Guide.SimulateTrialMode = true;
+        }
+
+        internal Data D => (Data)typeof(Game1).GetField("_D", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(G);
+        internal UI U => G.getUI();
+
+        /// <summary>
+        /// One frame with these pad buttons freshly pressed by player p, through the menu or the
+        /// in-game handler, as UI.checkControl chooses.
+        /// </summary>
+        internal void press(int p, params Buttons[] buttons)
+        {
+            hold(p, buttons);
+            U.getControlSlave()._PadOld[p] = new GamePadState();
+            if (U.inMenu()) U.checkMenuPress();
+            else typeof(UI).GetMethod("checkGamePress", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(U, new object[] { p });
+        }
+
+        internal void press(params Buttons[] buttons)
+        {
+            press(0, buttons);
+        }
+
+        /// <summary>
+        /// Player p's pad, connected, with these buttons held since the last frame.
+        /// </summary>
+        internal void hold(int p, params Buttons[] buttons)
+        {
+            GamePadState s = new GamePadState(Vector2.Zero, Vector2.Zero, 0, 0, buttons);
+            U.getControlSlave()._PadNew[p] = s;
+            U.getControlSlave()._PadOld[p] = s;
+        }
+
+        /// <summary>
+        /// Frames through Game1.Update only.
+        /// </summary>
+        internal void frames(int n)
+        {
+            for (int i = 0; i < n; i++)
+            {
+                G.SuppressDraw();
+                G.RunOneFrame();
+            }
+        }
+
+        /// <summary>
+        /// Title page, then Start: player 1 joins on a pad and the main menu opens.
+        /// </summary>
+        internal void join()
+        {
+            press(Buttons.Start);
+        }
+
+        /// <summary>
+        /// From the title page to level (x, campaign y): main menu, player page, quest page.
+        /// </summary>
+        internal void play(int x = 0, int y = 0)
+        {
+            join();
+            press(Buttons.A);
+            press(Buttons.DPadDown);
+            press(Buttons.A);
+            U.getButton().setActual(new Point(x, y));
+            press(Buttons.A);
+        }
+    }
+}

@@ -1,0 +1,17 @@
+using Xunit;
+
+namespace Diplomatie.Tests
+{
+    public class StartTests : GameTest
+    {
+        [Fact]
+        public void the_game_opens_on_the_title_page_and_draws_it()
+        {
+            Assert.Equal(0, U.getPage());
+            Assert.True(U.inMenu());
+            G.RunOneFrame();
+            Assert.Equal("5 Minutes RPG", G.Window.Title);
+            Assert.Equal(0, U.getPage());
+        }
+    }
+}
