@@ -55,7 +55,21 @@ namespace Diplomatie.Tests
             hold(p, buttons);
             U.getControlSlave()._PadOld[p] = new GamePadState();
             if (U.inMenu()) U.checkMenuPress();
-            else typeof(UI).GetMethod("checkGamePress", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(U, new object[] { p });
+            else game(p);
+        }
+
+        /// <summary>
+        /// One in-game frame with these buttons held down since the last one.
+        /// </summary>
+        internal void keep(params Buttons[] buttons)
+        {
+            hold(0, buttons);
+            game(0);
+        }
+
+        void game(int p)
+        {
+            typeof(UI).GetMethod("checkGamePress", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(U, new object[] { p });
         }
 
         internal void press(params Buttons[] buttons)
@@ -104,6 +118,54 @@ namespace Diplomatie.Tests
             press(Buttons.A);
             U.getButton().setActual(new Point(x, y));
             press(Buttons.A);
+        }
+
+        /// <summary>
+        /// Empties the current room of decorations, water and exits, so a test lays out its own.
+        /// </summary>
+        internal void clearRoom()
+        {
+            Map m = D.getMap();
+            for (int x = 0; x < 13; x++)
+                for (int y = 0; y < 13; y++)
+                {
+                    Point c = new Point(x, y);
+                    if (m.getGround(c) == -1) continue;
+                    m.setGround(c, 0);
+                    m.setDeco(c, -1, -1);
+                    m.setExit(c, -1);
+                }
+        }
+
+        /// <summary>
+        /// Moves character n to cell c, as a door change does.
+        /// </summary>
+        internal void place(int n, Point c)
+        {
+            D.getMap().setNPC(D.getNPC().getCase(n), -1);
+            D.getNPC().teleportNPC(n, c);
+        }
+
+        /// <summary>
+        /// A new monster of class classe on cell c; returns its number.
+        /// </summary>
+        internal int monster(int classe, Point c)
+        {
+            D.addNPC(classe, 1, c);
+            return D.getMap().getNPC(c);
+        }
+
+        /// <summary>
+        /// World frames as Game1.Update runs them while no dialogue or menu is open.
+        /// </summary>
+        internal void world(int n)
+        {
+            for (int i = 1; i <= n; i++)
+            {
+                D.update();
+                if (i % 5 == 0) D.getNPC().updateAnimation();
+                if (i % 60 == 0) D.updateSlow();
+            }
         }
     }
 }
