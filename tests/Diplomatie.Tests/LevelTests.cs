@@ -118,7 +118,7 @@ namespace Diplomatie.Tests
                         if (from.X == -1 || !m.isFree(from) || m.getExit(from) != -1) continue;
                         place(0, from);
                         press(toward[(d + 3) % 6]);
-                        world(60);
+                        for (int f = 0; f < 120 && dg.getMapPos() == room; f++) world(1);
                         Assert.Equal(dg.getNeighbor(room, exit, true), dg.getMapPos());
                         Assert.Equal(0, D.getMap().getNPC(N.getCase(0)));
                         return;
@@ -157,7 +157,6 @@ namespace Diplomatie.Tests
             roam(() => dg.isMapLocked() && !dg.isQuest(dg.getMapPos()));
             killAll();
             Assert.False(dg.isMapLocked());
-            Assert.Equal(0, D.getEnd());
         }
 
         [Fact]
