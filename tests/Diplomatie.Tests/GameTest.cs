@@ -45,6 +45,7 @@ namespace Diplomatie.Tests
 
         internal Data D => (Data)typeof(Game1).GetField("_D", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(G);
         internal UI U => G.getUI();
+        internal string SaveFile => Path.Combine(Saves, "SavedGames", G.gameName, G.gameName + ".sav");
 
         /// <summary>
         /// One frame with these pad buttons freshly pressed by player p, through the menu or the
@@ -108,14 +109,22 @@ namespace Diplomatie.Tests
         }
 
         /// <summary>
-        /// From the title page to level (x, campaign y): main menu, player page, quest page.
+        /// From the title page to the quest page: main menu, player page, its Play row.
         /// </summary>
-        internal void play(int x = 0, int y = 0)
+        internal void quests()
         {
             join();
             press(Buttons.A);
             press(Buttons.DPadDown);
             press(Buttons.A);
+        }
+
+        /// <summary>
+        /// From the title page to level (x, campaign y).
+        /// </summary>
+        internal void play(int x = 0, int y = 0)
+        {
+            quests();
             U.getButton().setActual(new Point(x, y));
             press(Buttons.A);
         }

@@ -173,7 +173,7 @@ namespace Diplomatie.Tests
             Assert.Equal(100 * 240 / 100, D.getScore(0, 1));
             Assert.Equal(240, D.getTime(0, 1));
             Assert.Equal(1, U.getUnlock(1));
-            Assert.Contains("<_Time>", File.ReadAllText(Path.Combine(Saves, "SavedGames", G.gameName, G.gameName + ".sav")));
+            Assert.Contains("<_Time>", File.ReadAllText(SaveFile));
 
             D.getSound().playMusic(6);
             press(Buttons.Start);

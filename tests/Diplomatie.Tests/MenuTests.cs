@@ -131,10 +131,7 @@ namespace Diplomatie.Tests
         {
             Microsoft.Xna.Framework.GamerServices.Guide.SimulateTrialMode = false;
             G.RunOneFrame();
-            join();
-            press(Buttons.A);
-            press(Buttons.DPadDown);
-            press(Buttons.A);
+            quests();
             Assert.Equal(7, U.getPage());
             press(Buttons.DPadRight);
             Assert.Equal(new Point(0, 0), U.getButton().getActual());

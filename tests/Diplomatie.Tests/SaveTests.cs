@@ -28,7 +28,7 @@ namespace Diplomatie.Tests
             press(Buttons.DPadRight);
             press(Buttons.A); // sound 0.75 -> 0.5
             press(Buttons.Back);
-            Assert.True(File.Exists(Path.Combine(Saves, "SavedGames", G.gameName, G.gameName + ".sav")));
+            Assert.True(File.Exists(SaveFile));
 
             G.Dispose();
             G = start();
@@ -43,10 +43,7 @@ namespace Diplomatie.Tests
         [Fact]
         public void the_trial_keeps_the_quest_cursor_to_the_first_two_levels()
         {
-            join();
-            press(Buttons.A);
-            press(Buttons.DPadDown);
-            press(Buttons.A);
+            quests();
             U.setUnlock(0, 5);
             G.RunOneFrame();
             Assert.True(G.trial);
