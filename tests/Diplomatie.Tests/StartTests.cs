@@ -10,7 +10,7 @@ namespace Diplomatie.Tests
             Assert.Equal(0, U.getPage());
             Assert.True(U.inMenu());
             G.RunOneFrame();
-            Assert.Equal("5 Minutes RPG", G.Window.Title);
+            Assert.Equal(G.gameName, G.Window.Title);
             Assert.Equal(0, U.getPage());
         }
     }
