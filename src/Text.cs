@@ -97,7 +97,8 @@ namespace Diplomatie {
                 || (campaign == new Point(1, 0) && (val == 8 || val == 9 || val == 10))
                 || (campaign == new Point(2, 0) && val == 11)) {
 
-                if (_Event[val] == false) {
+                // A full queue takes no more; the dialogue stays unseen and can come again.
+                if (_Event[val] == false && _ToRead[_ToReadNb - 1] == -1) {
                     _Event[val] = true;
                     int i = 0;
                     while (_ToRead[i] != -1) i++;

@@ -104,6 +104,12 @@ namespace Diplomatie.Tests
             Assert.True(T.noDialogue());
             T.checkDialogue();
             Assert.True(T.noDialogue());
+            // Four pending fill the queue; a fifth waits until one is read.
+            foreach (int v in new[] { 4, 5, 6, 7 }) Assert.True(T.setDialogue(v));
+            Assert.False(T.setDialogue(17));
+            T.checkDialogue();
+            Assert.True(T.setDialogue(17));
+            Assert.Equal(17, T.getToRead(3));
 
             play(0, 1); // a level that is no tutorial: the reset forgets what was shown
             Assert.False(T.setDialogue(3));
