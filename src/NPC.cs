@@ -397,7 +397,7 @@ namespace Diplomatie
 				{
 					find = true;
 					nb = a;
-					if (_Special[num, a] % 8 == 6 && special != 6) nb = -1;
+					if (_Special[num, a] % 8 == 6 && special % 8 != 6) nb = -1;
 				}
 			}
 			if (find)

@@ -146,6 +146,9 @@ namespace Diplomatie.Tests
             N.attacked(c, 0, 6); // renewed, it clears the others
             Assert.Equal(6, N.getSpecial(c, 0));
             for (int a = 1; a < 5; a++) Assert.Equal(-1, N.getSpecial(c, a));
+            for (int stat = 1; stat <= 4; stat++) N.attacked(c, 0, stat); // the other slots fill up
+            N.attacked(c, 0, 8 + 6); // a catch-all bonus still replaces the catch-all malus
+            Assert.Equal(1.5f, N.getSpecialBoost(c, 3));
 
             for (int t = 0; t < 10 * 30; t++) N.update();
             for (int stat = 1; stat <= 5; stat++) Assert.Equal(1f, N.getSpecialBoost(m, stat) * N.getSpecialBoost(c, stat));
