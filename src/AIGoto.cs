@@ -54,14 +54,14 @@ namespace Diplomatie
                 }
             }
 
-            // A point of (-1,-1) means no goal. Other code compares against this value, so reset
-            // must restore it for every slot.
+            // No goal is the screen position of cell (-1,-1), as setObjectif stores it. Other code
+            // compares against this value, so reset must restore it for every slot.
             _Objectif = new Point[_Max]; //initial objectif
             _ObjectifTemp = new Point[_Max];
 
             for (int i = 0; i < _Max; i++)
             {
-                _Objectif[i] = new Point(-1, -1); //initiual objectif
+                setObjectif(i, new Point(-1, -1)); //initiual objectif
                 _ObjectifTemp[i] = new Point(-1, -1); //initiual objectif
             }
 
@@ -154,8 +154,8 @@ namespace Diplomatie
                             }
                             else if (_D.getMap().isDecoFree(neigh))
                             {
-                                // A cell blocked only by decoration still gets a cost, but with a
-                                // penalty of 10 on top of the step. Paths go through decoration
+                                // A cell held by another character still gets a cost, but with a
+                                // penalty of 10 on top of the step. Paths go through characters
                                 // only when no clear route is close in length.
                                 setPath(num, neigh, _ListVal[position] + 1+10);
                             }
@@ -171,8 +171,8 @@ namespace Diplomatie
             // both cases the NPC stops instead of stepping.
             if (_Path[num, place.X, place.Y] != -1 && _Path[num, place.X, place.Y] != 0)
             {
-                //next position
-                setNextStep(num);
+                //next position; with no free step the NPC stops
+                if (!setNextStep(num)) setAction(num);
             }
             else
             {
@@ -202,7 +202,7 @@ namespace Diplomatie
 
         /// <summary>
         /// The open list shares its slots among all NPCs. A position already in the list is never
-        /// added twice, even when its cost has just dropped, so only its grid value changes.
+        /// added twice; when its cost has just dropped, its listed value drops with it.
         /// </summary>
         private void addList(Point pos, int val,int NPC)
         {
@@ -214,6 +214,7 @@ namespace Diplomatie
                 if ((_ListPos[i].X ==pos.X&&_ListPos[i].Y==pos.Y))
                 {
                     calculate = false;
+                    _ListVal[i] = val;
                 }
             }
 

@@ -187,5 +187,43 @@ namespace Diplomatie.Tests
             }
             Assert.Equal(goal, c);
         }
+
+        [Fact]
+        public void a_path_on_open_ground_starts_with_a_step()
+        {
+            play(0, 1);
+            clearRoom();
+            place(0, new Point(10, 5));
+            AIGoto go = new AIGoto(G, D);
+            go.reset();
+            go.setPath(0, new Point(8, 0), 0);
+            // Cells found again more cheaply before they spread keep the lower cost.
+            go.setPath(0);
+            Assert.True(go.getObjectifTemp(0).X > 0, "the next cell is set");
+        }
+
+        [Fact]
+        public void a_character_with_no_goal_or_no_free_step_stops()
+        {
+            play(0, 1);
+            clearRoom();
+            Point goal = new Point(6, 9);
+            place(0, new Point(6, 3));
+            AIGoto go = new AIGoto(G, D);
+            go.reset();
+            go.setPath(1, goal, 0); // another character's goal, left in the shared list
+            go.newStep(0); // no goal of its own since the reset
+            Assert.Equal(new Point(-2, -2), go.getObjectifTemp(0));
+
+            // The only way through a wall is a gap that another character holds.
+            for (int x = 0; x < 13; x++) if (x != 6) D.getMap().setDeco(new Point(x, 6), 40, 100);
+            monster(44, new Point(6, 6));
+            place(0, new Point(6, 5));
+            go.setSearch(0);
+            go.setPath(0, goal, 0);
+            go.setPath(0);
+            Assert.NotEqual(-1, go.getPath(0, new Point(6, 5)));
+            Assert.Equal(new Point(-2, -2), go.getObjectifTemp(0));
+        }
     }
 }
