@@ -56,6 +56,7 @@ namespace Diplomatie
                 {
                     if (D.Width > Width && D.Width != 1400)
                     {
+                        Width = D.Width;
                         _ScreenSize.Width = D.Width;
                         _ScreenSize.Height = D.Height;
                     }
@@ -206,7 +207,7 @@ namespace Diplomatie
 
         protected override void Draw(GameTime gameTime)
         {
-            _Batch = new SpriteBatch(GraphicsDevice);
+            if (_Batch == null) _Batch = new SpriteBatch(GraphicsDevice);
 
             _Draw.draw(_Batch);
 

@@ -1,3 +1,4 @@
+using System.Reflection;
 using Xunit;
 
 namespace Diplomatie.Tests
@@ -12,6 +13,11 @@ namespace Diplomatie.Tests
             G.RunOneFrame();
             Assert.Equal(G.gameName, G.Window.Title);
             Assert.Equal(0, U.getPage());
+            // Every frame draws with the same batch.
+            FieldInfo batch = typeof(Game1).GetField("_Batch", BindingFlags.NonPublic | BindingFlags.Instance);
+            object first = batch.GetValue(G);
+            G.RunOneFrame();
+            Assert.Same(first, batch.GetValue(G));
         }
     }
 }
