@@ -144,9 +144,9 @@ namespace Diplomatie
                     try
                     {
                         // A null container makes OpenFile throw, and the outer catch then reports
-                        // "no saves".
-                        StorageContainer container = OpenContainer(device, _G.gameName);
-
+                        // "no saves". Disposing the container, also when the file fails to open,
+                        // commits changes and releases it.
+                        using (StorageContainer container = OpenContainer(device, _G.gameName))
                         using (Stream fileStream = container.OpenFile(gameName + ".sav", FileMode.Open))
                         {
                             XmlSerializer xmlSer = new XmlSerializer(typeof(SaveInfo));
@@ -161,10 +161,6 @@ namespace Diplomatie
                                 Console.Write("can't load\n");
                             }
                         }
-                        // Dispose the container, to commit changes.
-                        container.Dispose();
-
-                       
                     }
                     catch (Exception)
                     {
@@ -213,9 +209,8 @@ namespace Diplomatie
 
                     if (device != null && device.IsConnected)
                     {
-                        // Open a storage container.
-                        StorageContainer container = OpenContainer(device, _G.gameName);
-
+                        // Open a storage container; disposing it commits changes.
+                        using (StorageContainer container = OpenContainer(device, _G.gameName))
                         using (Stream fileStream = container.OpenFile(gameName + ".sav", FileMode.Create))
                         {
 
@@ -230,12 +225,11 @@ namespace Diplomatie
                                 Console.Write("can't save\n");
                             }
                         }
-                        // Dispose the container, to commit changes.
-                        container.Dispose();
                     }
                 }
                 catch (Exception)
                 {
+                    Console.Write("can't save\n");
                 }
             }
         }
