@@ -157,7 +157,7 @@ namespace Diplomatie
         private void tryShoot(int NPC, int num)
         {
             int team = _D.getNPC().getTeam(NPC);
-            int vision = _D.getNPC().getAttackRange(num);
+            int vision = _D.getNPC().getAttackRange(NPC);
 
             // Pour toutes les directions
             for (int dir = 0; dir < _D.getMap().getDirNb(); dir++)

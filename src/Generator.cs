@@ -149,7 +149,7 @@ namespace Diplomatie
                     }
 
                 }
-            _Map.setExit(new Point(12,6), 3);
+            _Map.setExit(new Point(_Size.X - 1, _Size.Y / 2), 3);
         }
 
         /// <summary>

@@ -660,7 +660,7 @@ namespace Diplomatie
         }
         internal void setControl(int num, int p)
         {
-            _Control[num] = 0;
+            _Control[num] = p;
         }
         internal bool getDamage(int num)
         {
