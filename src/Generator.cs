@@ -359,7 +359,7 @@ namespace Diplomatie
         /// <summary>
         /// Reworks every cell whose exit equals dir. With val -1 the exit is cleared of deco. With
         /// val 0 it becomes ground 48. With val 1 it is filled with deco 66 on the ground copied
-        /// from cell (6,6). In every case the deco on neighbouring cells that have no exit is
+        /// from the centre cell. In every case the deco on neighbouring cells that have no exit is
         /// cleared. It uses _Size from the last generate call, so the map passed in must have that
         /// size.
         /// </summary>
@@ -389,7 +389,7 @@ namespace Diplomatie
                             }
                             if (val == 1)
                             {
-                                ground = _Map.getGround(new Point(6, 6));
+                                ground = _Map.getGround(new Point(_Size.X / 2, _Size.Y / 2));
                                 _Map.setGround(pos, ground);
                                 _Map.setDeco(pos, 66, 100);
                             }
