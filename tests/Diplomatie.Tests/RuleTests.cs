@@ -186,18 +186,13 @@ namespace Diplomatie.Tests
                 c = next;
             }
             Assert.Equal(goal, c);
-        }
 
-        [Fact]
-        public void a_path_on_open_ground_starts_with_a_step()
-        {
-            play(0, 1);
-            clearRoom();
+            // On open ground, cells found again more cheaply before they spread keep the lower
+            // cost, so the first cell has a next step.
+            for (int x = 2; x <= 10; x++) m.setDeco(new Point(x, 6), -1, -1);
             place(0, new Point(10, 5));
-            AIGoto go = new AIGoto(G, D);
-            go.reset();
+            go.setSearch(0);
             go.setPath(0, new Point(8, 0), 0);
-            // Cells found again more cheaply before they spread keep the lower cost.
             go.setPath(0);
             Assert.True(go.getObjectifTemp(0).X > 0, "the next cell is set");
         }
