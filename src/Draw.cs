@@ -35,7 +35,7 @@ namespace Diplomatie
         }
         #endregion
 
-        #region TASK: Dialogue...
+        #region Dialogue
         private void drawDialogue()
         {
             // A negative index from getToRead means there is no dialogue to show, so the box and
@@ -100,7 +100,7 @@ namespace Diplomatie
         }
         #endregion
 
-        #region TASK: Interface...
+        #region Interface
         private void drawInterface()
         {
             bool full = false;
@@ -314,7 +314,7 @@ namespace Diplomatie
         }
         #endregion
 
-        #region TASK: Menu...
+        #region Menu
         internal void DrawMenu()
         {
             UI UI = this._G.getUI();
@@ -593,7 +593,7 @@ namespace Diplomatie
         }
         #endregion
 
-        #region TASK: Draw Logo...
+        #region Draw Logo
         internal void DrawLogo()
         {
             _DrawSlave.setRectangle(_DrawSlave._THUD[0], 0, 1, 1, 2);
@@ -602,7 +602,7 @@ namespace Diplomatie
         }
         #endregion
 
-        #region TASK: Draw Menu Help...
+        #region Draw Menu Help
         private void drawMenuHelp()
         {
             string text = "";
@@ -655,7 +655,7 @@ namespace Diplomatie
         }
         #endregion
 
-        #region TASK: Draw Buttons...
+        #region Draw Buttons
         private void drawButtons()
         {
             Button b = this._G.getUI().getButton();
