@@ -110,8 +110,7 @@ namespace Diplomatie
                     tryShoot(NPC, i);
                     // Besides tryShoot, a shooter also fires at random with a 1 in 100 chance per
                     // action slot, whether or not a target is in line.
-                    int temp = _D.getRandom().Next(100);
-                    if (temp == 0)
+                    if (_D.getRandom().Next(100) == 0)
                     {
                         _D.launchAction(NPC, i);
                     }
@@ -140,7 +139,7 @@ namespace Diplomatie
                 // screen coordinates rather than grid cells.
                 if (_Goto.getObjectif(NPC).X != _D.caseToPos(new Point(-1, -1)).X)
                 { 
-                    _D.getAI().newStep(NPC);
+                    newStep(NPC);
                 }
                 else
                 {
@@ -301,7 +300,6 @@ namespace Diplomatie
         /// </summary>
         private bool setObjectif(int NPC)
         {
-            Random rand = new Random();
             bool flag = false;
 
             // On cherche un objectif dépendant de sa classe
@@ -389,8 +387,7 @@ namespace Diplomatie
                     Point posF = _D.getMap().getNeighbor(pos, i);
                     if (_D.getMap().isFree(posF))
                     {
-                        Random rand = _D.getRandom();
-                        if (rand.Next(10) == 0)
+                        if (_D.getRandom().Next(10) == 0)
                         {
                             flag |= _Goto.setPath(NPC, posF, 0);
                         }

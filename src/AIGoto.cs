@@ -33,7 +33,7 @@ namespace Diplomatie
 
             // One cost layer per NPC slot, so memory is _Max times the map area. A 20x20 map gives
             // 1000*400 = 400,000 ints.
-            _Path = new int[_Max, mapSize.X, mapSize.Y]; //inials the path table
+            _Path = new int[_Max, mapSize.X, mapSize.Y]; //initialise the path table
             for (int i = 0; i < _Max; i++)
             {
                 resetPath(i);
@@ -49,7 +49,7 @@ namespace Diplomatie
                 {
                     for (int y = 0; y < mapSize.Y; y++)
                     {
-                        _Path[i, x, y] = -1; //set the case to expert the path cost
+                        _Path[i, x, y] = -1; //no path cost yet
                     }
                 }
             }
@@ -61,8 +61,8 @@ namespace Diplomatie
 
             for (int i = 0; i < _Max; i++)
             {
-                setObjectif(i, new Point(-1, -1)); //initiual objectif
-                _ObjectifTemp[i] = new Point(-1, -1); //initiual objectif
+                setObjectif(i, new Point(-1, -1)); //initial objectif
+                _ObjectifTemp[i] = new Point(-1, -1); //initial objectif
             }
 
         }
@@ -70,7 +70,6 @@ namespace Diplomatie
         public void setAction(int num)
         {
             //NPC stop
-            _ObjectifTemp[num] = new Point(-1, -1);
             // A temporary target of (-2,-2) marks an NPC that has stopped. It stays different from
             // the (-1,-1) "searching" value.
             _ObjectifTemp[num] = new Point(-2, -2);
@@ -80,7 +79,6 @@ namespace Diplomatie
         {
             //NPC search
             _ObjectifTemp[num] = new Point(-1, -1);
-            _ObjectifTemp[num] = new Point(-1, -1);
             // Clearing the grid also empties the shared open list, so a search for one NPC starts
             // with no leftovers from another.
             resetPath(num);
@@ -88,8 +86,8 @@ namespace Diplomatie
 
         public void setObjectif(int num,Point obj)
         {
-            Vector2 VIP = _D.caseToPos(obj);
-            _Objectif[num] = new Point((int)VIP.X, (int)VIP.Y);
+            Vector2 screenPos = _D.caseToPos(obj);
+            _Objectif[num] = new Point((int)screenPos.X, (int)screenPos.Y);
         }
 
         internal Point getObjectif(int num)
@@ -99,8 +97,8 @@ namespace Diplomatie
 
         internal void setObjectifTemp(int num, Point obj)
         {
-            Vector2 VIP = _D.caseToPos(obj);
-            _ObjectifTemp[num] = new Point((int)VIP.X, (int)VIP.Y);
+            Vector2 screenPos = _D.caseToPos(obj);
+            _ObjectifTemp[num] = new Point((int)screenPos.X, (int)screenPos.Y);
         }
         internal Point getObjectifTemp(int num)
         {
@@ -115,7 +113,7 @@ namespace Diplomatie
             {
                 for (int y = 0; y < mapSize.Y; y++)
                 {
-                    _Path[num, x, y] = -1; //set the case to expert the path cost
+                    _Path[num, x, y] = -1; //no path cost yet
                 }
             }
 
@@ -231,11 +229,11 @@ namespace Diplomatie
                     }
                 }
 
-                Point ObjVIP = _D.getNPC().getCase(NPC);
+                Point npcCase = _D.getNPC().getCase(NPC);
 
                 // The heuristic is the distance from the cell to the NPC's current cell, because
                 // the search runs from the goal back toward the NPC.
-                _ListDist[mini] = _D.getMap().getDistance(pos, ObjVIP);
+                _ListDist[mini] = _D.getMap().getDistance(pos, npcCase);
                 _ListPos[mini] = pos;
                 _ListVal[mini] = val;
 
@@ -343,10 +341,10 @@ namespace Diplomatie
                 //new deadend
                 if (_Objectif[num].X != _D.caseToPos(new Point(-1, -1)).X)
                 {
-                    Point VIP = _D.posToCase(new Vector2(_Objectif[num].X, _Objectif[num].Y));
+                    Point goal = _D.posToCase(new Vector2(_Objectif[num].X, _Objectif[num].Y));
                     // Seeds the goal with cost 0 before the search. The search only spreads out
                     // from cells that are already in the open list.
-                    setPath(num, VIP, 0);
+                    setPath(num, goal, 0);
 
                     setPath(num);
                 }
