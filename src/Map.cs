@@ -392,13 +392,13 @@ namespace Diplomatie
             bool flag = false;
             while (i < _DirNb && !flag)
             {
-                Point neigbor = getNeighbor(pos, i);
-                if (neigbor.X != -1)
+                Point neighbor = getNeighbor(pos, i);
+                if (neighbor.X != -1)
                 {
-                    int deco = getDeco(neigbor);
+                    int deco = getDeco(neighbor);
                     if (deco == ress)
                     {
-                        useResource(neigbor);
+                        useResource(neighbor);
                         flag = true;
                     }
                 }
@@ -535,10 +535,10 @@ namespace Diplomatie
             {
                 for (int i = 0; i < _DirNb; i++)
                 {
-                    Point neigbor = getNeighbor(pos, i);
-                    if (inBorder(neigbor))
+                    Point neighbor = getNeighbor(pos, i);
+                    if (inBorder(neighbor))
                     {
-                        generateArea(neigbor, ground, deco, dist - 1);
+                        generateArea(neighbor, ground, deco, dist - 1);
                     }
                 }
             }
@@ -780,10 +780,9 @@ namespace Diplomatie
         public Point getCenteredPos()
         {
             Point size = _D.getMapSize();
-            bool flag = false;
 
             Point pos = new Point(_D.getRandom().Next(size.X), _D.getRandom().Next(size.Y));
-            while (!flag && (!isFree(pos) || isNearExit(pos)))
+            while (!isFree(pos) || isNearExit(pos))
             {
                 pos = new Point(_R.Next(size.X), _R.Next(size.Y));
             }
@@ -797,10 +796,9 @@ namespace Diplomatie
         public Point getRandomPos()
         {
             Point size = _D.getMapSize();
-            bool flag = false;
 
             Point pos = new Point(_R.Next(size.X), _R.Next(size.Y));
-            while (!flag && !isFree(pos))
+            while (!isFree(pos))
             {
                 pos = new Point(_R.Next(size.X), _R.Next(size.Y));
             }
@@ -834,32 +832,32 @@ namespace Diplomatie
         /// </summary>
         internal void tryAddNPCNear(Point pos, int kind)
         {
-            int dir = _D.getRandom().Next(6);
-            Point deco = getNeighbor(pos, dir);
-            if (deco.X != -1)
+            int dir = _D.getRandom().Next(_DirNb);
+            Point neighbor = getNeighbor(pos, dir);
+            if (neighbor.X != -1)
             {
-                if (isFree(deco))
+                if (isFree(neighbor))
                 {
-                    Vector2 posf = _D.caseToPos(deco);
+                    Vector2 posf = _D.caseToPos(neighbor);
                     // The spawn attack is registered on the target cell before the character is
                     // added there.
                     int att = _D.getAttack().addAttack(posf, -1, 17, 0, -1, dir);
-                    _D.getMap().addAttack(deco, att);
-                    _D.addNPC(kind, 1, deco);
+                    _D.getMap().addAttack(neighbor, att);
+                    _D.addNPC(kind, 1, neighbor);
                 }
             }
         }
 
         internal void tryAddDecoNear(Point pos, int kind)
         {
-            int dir = _D.getRandom().Next(6);
+            int dir = _D.getRandom().Next(_DirNb);
 
-            Point deco = getNeighbor(pos, dir);
-            if (deco.X != -1)
+            Point neighbor = getNeighbor(pos, dir);
+            if (neighbor.X != -1)
             {
-                if (_Deco[deco.X, deco.Y] == -1)
+                if (_Deco[neighbor.X, neighbor.Y] == -1)
                 {
-                    _Deco[deco.X, deco.Y] = kind;
+                    _Deco[neighbor.X, neighbor.Y] = kind;
                 }
             }
         }
