@@ -61,7 +61,6 @@ namespace Diplomatie
             _Damage[num] = -1;
             _Picture[num] = -1;
             _Dir[num] = -1;
-            _Health[num] = -1;
             _Special[num] = -1;
             _Move[num] = -1;
         }
@@ -72,7 +71,7 @@ namespace Diplomatie
             else return false;
         }
 
-        internal int getNB()
+        internal int getNb()
         {
             return _Nb;
         }
@@ -292,15 +291,12 @@ namespace Diplomatie
         private int getFree()
         {
             int a = 0;
-            int Free = -1;
 
             while (_Health[a] > 0 && a < _Nb) a++;
 
-            Free = a;
-            if (Free == _Nb) _Nb++;
+            if (a == _Nb) _Nb++;
 
-            
-            return Free;
+            return a;
         }
 
         internal int getAnimationPas(int num)

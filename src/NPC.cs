@@ -89,7 +89,7 @@ namespace Diplomatie
 			for (int a = 0; a < _Nb; a++)
 			{
 				if (isAlive(a) && _G.getUI().isPlaying(a) && getAnimation(a).Y == 1)
-					_D.getNPC().moveNPC(a);//move pnj and IA
+					moveNPC(a);//move pnj and IA
 
 				if (isAlive(a) && !_G.getUI().inMenu())//update timer
 				{
@@ -101,18 +101,18 @@ namespace Diplomatie
 
 					}
 					else _Exhaust[a] = -1;
-					for (int a_ = 0; a_ < 5; a_++)
+					for (int i = 0; i < 5; i++)
 					{
-						if (_SpecialTime[a, a_] > 0)
+						if (_SpecialTime[a, i] > 0)
 						{
-							_SpecialTime[a, a_]--;
-							if (_SpecialTime[a, a_] == 0)
+							_SpecialTime[a, i]--;
+							if (_SpecialTime[a, i] == 0)
 							{
-								_Special[a, a_] = -1;
+								_Special[a, i] = -1;
 							}
 						}
 					}
-					for (int a_ = 0; a_ < 8; a_++) if (_Damage[a, a_].Y > 0) _Damage[a, a_].Y--;
+					for (int i = 0; i < 8; i++) if (_Damage[a, i].Y > 0) _Damage[a, i].Y--;
 					if (_Message[a].Y > 0) _Message[a].Y--;
 					if (_HP[a] <= 0)//enemy leave when dead
 					{
@@ -156,7 +156,6 @@ namespace Diplomatie
 			{
 				Point equip = _Equipement[num, 3];
 				float boost = _D.getInfo().getEquipBoost(3, equip, true);
-				boost= boost - 1 + 1;
 				float magic = getSpecialBoost(num, 3);
 				return (int)(getDEF(num) * boost * magic * 5);
 			}
@@ -199,10 +198,10 @@ namespace Diplomatie
 			return _Message[num];
 		}
 
-		internal void setDirection(int num, int dec)//setters
+		internal void setDirection(int num, int dir)//setters
 		{
 			setAnimation(num, 1);
-			_Dir[num] = dec;
+			_Dir[num] = dir;
 		}
 		internal void setTeam(int num, int val)
 		{
@@ -217,12 +216,12 @@ namespace Diplomatie
 
 		public void setCarac(int num)
 		{
-			int Class = _Classe[num];
+			int classe = _Classe[num];
 			Info I = _D.getInfo();
-			_STR[num] = I.getSTR(Class);
-			_DEX[num] = I.getDEX(Class);
-			_DEF[num] = I.getDEF(Class);
-			_WIS[num] = I.getWIS(Class);
+			_STR[num] = I.getSTR(classe);
+			_DEX[num] = I.getDEX(classe);
+			_DEF[num] = I.getDEF(classe);
+			_WIS[num] = I.getWIS(classe);
 			_HP[num] = getMaxHealth(num);
 		}//set base Carac for a num
 
@@ -236,9 +235,9 @@ namespace Diplomatie
 			_Classe[a] = classe;
 			_Team[a] = team;
 			_Pos[a] = _D.caseToPos(pos);
-			for (int num = 0; num < 4; num++)
+			for (int kind = 0; kind < 4; kind++)
 			{
-				_Equipement[a, num] = new Point(0, 0);
+				_Equipement[a, kind] = new Point(0, 0);
 			}
 			setCarac(a);
 			return a;
@@ -256,7 +255,6 @@ namespace Diplomatie
 			_Pos[num] = Vector2.Zero;
 			_HP[num] = -1;
 			_Message[num] = new Point(-1, -1);
-			_HP[num] = -1;
 			_Team[num] = -1;
 			for (int a = 0; a < 8; a++)
 			{
@@ -284,12 +282,12 @@ namespace Diplomatie
 
 		internal bool moveNPC(int num)//PNJ move
 		{
-			Vector2 speed = _D.getMovement(_Dir[num]);
+			Vector2 movement = _D.getMovement(_Dir[num]);
 			float vitesse = getSpeed(num);
 			Point pos = getCase(num);
 			Vector2 next = new Vector2(
-				_Pos[num].X + speed.X * vitesse,
-				_Pos[num].Y + speed.Y * vitesse);//get next position
+				_Pos[num].X + movement.X * vitesse,
+				_Pos[num].Y + movement.Y * vitesse);//get next position
 
 			Point nextCase = _D.posToCase(next);
 			if (_D.getMap().inBorder(nextCase)
@@ -307,7 +305,7 @@ namespace Diplomatie
 					_Pos[num] = new Vector2(obj.X, obj.Y);//take the obj after
 					_D.getAI().setAction(num);
 				}
-				else _Pos[num] = new Vector2(next.X, next.Y);//move
+				else _Pos[num] = next;//move
 
 				// The map grid is updated only when the character crosses into another case, so
 				// the grid always names the case its position falls in.
@@ -525,13 +523,13 @@ namespace Diplomatie
 		{
 			if (_G.getUI().isPlaying(num))
 			{
-				float Old = (int)_STR[num];
+				float old = (int)_STR[num];
 				// The gain shrinks with the square of the integer stat: at 10 each use adds 0.1,
 				// at 20 it adds 0.025. An integer stat of 0 divides by zero and gives infinity.
-				_STR[num] += 1 / (((float)Old * Old) / 10);
+				_STR[num] += 1 / ((old * old) / 10);
 				// The message shows only when the integer part rises; code 1 is STR, 2 DEX, 3 DEF,
 				// 0 WIS, matching getCarac's kinds.
-				if ((int)Old < (int)_STR[num])
+				if ((int)old < (int)_STR[num])
 					setMessage(num, new Point(1, 30));
 			}
 		}
@@ -539,9 +537,9 @@ namespace Diplomatie
 		{
 			if (_G.getUI().isPlaying(num))
 			{
-				float Old = (int)_DEX[num];
-				_DEX[num] += 1 / (((float)Old * Old) / 10);
-				if ((int)Old < (int)_DEX[num])
+				float old = (int)_DEX[num];
+				_DEX[num] += 1 / ((old * old) / 10);
+				if ((int)old < (int)_DEX[num])
 					setMessage(num, new Point(2, 30));
 			}
 
@@ -550,9 +548,9 @@ namespace Diplomatie
 		{
 			if (_G.getUI().isPlaying(num))
 			{
-				float Old = (int)_DEF[num];
-				_DEF[num] += 1 / (((float)Old * Old) / 10);
-				if ((int)Old < (int)_DEF[num])
+				float old = (int)_DEF[num];
+				_DEF[num] += 1 / ((old * old) / 10);
+				if ((int)old < (int)_DEF[num])
 					setMessage(num, new Point(3, 30));
 			}
 
@@ -561,9 +559,9 @@ namespace Diplomatie
 		{
 			if (_G.getUI().isPlaying(num))
 			{
-				float Old = (int)_WIS[num];
-				_WIS[num] += 1 / (((float)Old * Old) / 10);
-				if ((int)Old < (int)_WIS[num])
+				float old = (int)_WIS[num];
+				_WIS[num] += 1 / ((old * old) / 10);
+				if ((int)old < (int)_WIS[num])
 					setMessage(num, new Point(0, 30));
 			}
 		}

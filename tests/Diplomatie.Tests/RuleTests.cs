@@ -42,7 +42,7 @@ namespace Diplomatie.Tests
             D.attack(0, 1);
             List<int> dirs = new List<int>();
             Attack A = D.getAttack();
-            for (int i = 0; i < A.getNB(); i++)
+            for (int i = 0; i < A.getNb(); i++)
                 if (A.isAlive(i) && A.getNPC(i) == 0) dirs.Add(A.getDirection(i));
             dirs.Sort();
             Assert.Equal(new List<int> { 0, 1, 2, 3, 4, 5 }, dirs);
