@@ -20,7 +20,7 @@ namespace Diplomatie
         //attaques sur la map
         private Attack _Attack;
         private Dungeon _Dungeon;
-        //map sur laquelle dataère notre courageux héros
+        //map sur laquelle erre notre courageux héros
         private Map _Map;
         private Generator _Generator;
         private Info _Info;
@@ -44,7 +44,7 @@ namespace Diplomatie
         private Point _SizeMap;
 
         private int _End;
-        private int _resourceNb;
+        private int _ResourceNb;
 
         //tableau des scores et du rythme auquel ils ont été établis;
         private int[,] _Score;
@@ -77,7 +77,7 @@ namespace Diplomatie
             _Score = new int[8, 3];
             _Time = new int[8, 3];
 
-            _resourceNb = 5;
+            _ResourceNb = 5;
         }
         /// <summary>
         /// (Re)Met à l'état initiale la map, les NPC, les attaques, l'IA, le texte ...
@@ -639,7 +639,7 @@ namespace Diplomatie
             Point size = getCaseSize();
             // Diagonal steps are scaled by cell size. For 54x41 cells, x = 0.54 and y = 0.82,
             // while horizontal steps move 1 pixel per unit.
-            float x = (float)size.X / 100 / 2 * 2;
+            float x = (float)size.X / 100;
             float y = (float)size.Y / 100 * 2;
             if (dir == 0) return new Vector2(-x, y);
             if (dir == 1) return new Vector2(-1, 0);
@@ -657,7 +657,7 @@ namespace Diplomatie
         /// <returns></returns>
         internal int getResourceNb()
         {
-            return _resourceNb;
+            return _ResourceNb;
         }
 
         /// <summary>
@@ -793,15 +793,15 @@ namespace Diplomatie
                 {
                     // The chest loot tier grows with the mission index and is capped at 5. For
                     // example, mission 1 gives (1+1)*2 = 4.
-                    int node =(1+_G.getUI().getCampaign().Y)*2;
-                    if (node > 5) node = 5; 
+                    int maxLevel =(1+_G.getUI().getCampaign().Y)*2;
+                    if (maxLevel > 5) maxLevel = 5; 
                     int special = _R.Next(7);
                     // Chest contents are encoded as row*16 + column + 1. Rows 6 to 9 are equipment
                     // and rows 10 to 12 are skills, and the +1 keeps the column above 0.
-                    if (_G.getUI().getCampaign() == new Point(0, 0)) special = (6+_R.Next(4)) * 16 + _R.Next(node)+1;
+                    if (_G.getUI().getCampaign() == new Point(0, 0)) special = (6+_R.Next(4)) * 16 + _R.Next(maxLevel)+1;
                     else if (_G.getUI().getCampaign() == new Point(1, 0)) special = (10+_R.Next(3)) * 16 + _R.Next(5)+1;
-                    else if (special < 4) special = (6 + _R.Next(4)) * 16 + _R.Next(node)+1;
-                    else special = (10 + _R.Next(3)) * 16 + _R.Next(5) + 1;//pour que ce may pas 0    (6+special) car les special addition sont dans les cases 16 à 23
+                    else if (special < 4) special = (6 + _R.Next(4)) * 16 + _R.Next(maxLevel)+1;
+                    else special = (10 + _R.Next(3)) * 16 + _R.Next(5) + 1;//pour que ce ne soit pas 0    (6+special) car les special addition sont dans les cases 16 à 23
 
                     _Map.setDeco(pos2, special, 0);
                     // The chest is replaced by its loot in one step. The return stops the loot
@@ -810,27 +810,27 @@ namespace Diplomatie
                 }
                 if (deco >= 96) //croix de type équipement ou skill
                 {
-                    int way = _Map.getHealth(pos2);
+                    int bonus = _Map.getHealth(pos2);
                     deco -= 96;
                     // After subtracting 96, rows 0 to 3 are equipment kinds. The current item is
                     // dropped back as a decoration, so this is a swap and no item is lost.
                     if (deco / 16 < 4)
                     {
-                        Point pos3 = new Point(deco % 16, deco / 16);
-                        Point pos4 = _NPC.getEquipement(NPC, pos3.Y);
-                        int old = pos4.X + (pos3.Y + 6) * 16;
-                        _NPC.setEquipement(NPC, pos3.Y, new Point(pos3.X, way));
-                        _Map.setDeco(pos2, old, pos4.Y);
+                        Point item = new Point(deco % 16, deco / 16);
+                        Point current = _NPC.getEquipement(NPC, item.Y);
+                        int old = current.X + (item.Y + 6) * 16;
+                        _NPC.setEquipement(NPC, item.Y, new Point(item.X, bonus));
+                        _Map.setDeco(pos2, old, current.Y);
                     }
                     else
                     {
                         //type de skill est signifié de manière continue pour que 4 = armure et non shield pour le joueur
                         deco -= 64;
-                        Point pos3 = new Point(deco % 16, deco / 16);
-                        int skill = _NPC.getSkill(NPC,pos3.Y);
-                        int old = skill + (pos3.Y + 10) * 16;
-                        _NPC.setSkill(NPC,pos3.Y,pos3.X);
-                        _Map.setDeco(pos2, old, pos3.Y);
+                        Point item = new Point(deco % 16, deco / 16);
+                        int skill = _NPC.getSkill(NPC,item.Y);
+                        int old = skill + (item.Y + 10) * 16;
+                        _NPC.setSkill(NPC,item.Y,item.X);
+                        _Map.setDeco(pos2, old, item.Y);
                     }
                     // Shows a visual effect only (image 17, zero damage, owner -1).
                     int num = _Attack.addAttack(caseToPos(pos2),-1, 17, 0, -1, 0);

@@ -81,7 +81,7 @@ namespace Diplomatie
             Point pos = new Point(0, 0);
             int nb = 0;
             // Nb de directions d'une map
-            int dir_nb = _D.getMap().getDirNb();
+            int dirNb = _D.getMap().getDirNb();
 
             Point level = _G.getUI().getCampaign();
 
@@ -119,7 +119,7 @@ namespace Diplomatie
                 }
 
                 // ////// Ensuite on choisit un lien menant vers une autre map non-visitée
-                int dir = _D.getRandom().Next(dir_nb);
+                int dir = _D.getRandom().Next(dirNb);
                 Point neighbor = getNeighbor(pos, dir, true);
                 // The nb < length test keeps the walk from opening a passage out of the last room
                 // created.
@@ -127,9 +127,9 @@ namespace Diplomatie
                 {
                     _MapWay[pos.X, pos.Y, dir] = true; // On marque l'accès
                     pos = neighbor;
-                    // The reverse passage uses (dir+3) % dir_nb, which pairs opposite sides only
+                    // The reverse passage uses (dir+3) % dirNb, which pairs opposite sides only
                     // when there are six directions.
-                    _MapWay[pos.X, pos.Y, (dir+3)%dir_nb] = true; // On marque l'accès
+                    _MapWay[pos.X, pos.Y, (dir+3)%dirNb] = true; // On marque l'accès
                 }
             }
 
@@ -512,7 +512,7 @@ namespace Diplomatie
 
         internal Color getExitColor(Point pos)
         {
-            if (_D.getDungeon().isQuest(pos)) return Color.Red;
+            if (isQuest(pos)) return Color.Red;
             if (_MapLocked[pos.X, pos.Y]) return Color.Orange;
             return Color.Yellow;
         }

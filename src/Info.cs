@@ -355,7 +355,7 @@ namespace Diplomatie
                 {
                     _NPCPicture[I] = 0; _STR[I] = 15; _DEX[I] = 15; _DEF[I] = 25; _WIS[I] = 30;
                     setAttack(I, 0, 1, 4, 1, -1, 0);
-                    _Scale[I] = 0.6f; _Color[I] = 1;
+                    _Scale[I] = 0.6f; _Color[I] = (int)eColor.Brown;
                 }
                 if (I == 58)
                 {
@@ -443,7 +443,7 @@ namespace Diplomatie
                     setAttack(I, 0, 0, 1, 1, -1, 0);
                     setAttack(I, 1, 1, 1, 1, -1, 1);
                     setAttack(I, 2, 2, 1, 1, -1, 2);
-                    _Scale[I] = 0.35f; _Color[I] = 1;
+                    _Scale[I] = 0.35f; _Color[I] = (int)eColor.Brown;
                 }
                 if (I == 72)
                 {
@@ -549,10 +549,10 @@ namespace Diplomatie
         /// </summary>
         internal float getEquipBoost(int kind, Point equip, bool bonus)
         {
-            // The casts to float keep the division by 100 from truncating to an integer, which
-            // would lose every boost below 100%.
-            if (bonus) { return 1 + (((float)_EquipBoost[kind, equip.X].X + ((float)equip.X + 1) * (float)equip.Y)) / 100; }
-            else { return 1 + ((float)_EquipBoost[kind, equip.X].Y) / 100; }
+            // Dividing by 100f keeps the percentage from truncating to an integer, which would lose
+            // every boost below 100%.
+            if (bonus) { return 1 + (_EquipBoost[kind, equip.X].X + (equip.X + 1) * equip.Y) / 100f; }
+            else { return 1 + _EquipBoost[kind, equip.X].Y / 100f; }
         }
         /// <summary>
         /// Level 0 gives zero in both values, so unequipped items multiply by exactly 1.
