@@ -59,7 +59,7 @@ namespace Diplomatie
         public void init() //initialisation des pages
         {
             //page 0
-            Text T = _D.getText(); //create a text
+            Text T = _D.getText(); //button labels
 
             if (!_G.XBOX) //PC
             {
@@ -107,10 +107,8 @@ namespace Diplomatie
                 _Info[3] = new Point(2, 1); //the page have 2 button
             }
 
-            Vector2 pos;
-
-            pos = new Vector2(125, 100); add(3, pos, 0, 1f, T.getText(6));//scenario
-            pos = new Vector2(425, 100); add(3, pos, 0, 1f, T.getText(7));//history
+            add(3, new Vector2(125, 100), 0, 1f, T.getText(6));//scenario
+            add(3, new Vector2(425, 100), 0, 1f, T.getText(7));//history
 
             if (!_G.XBOX)
             {
@@ -197,7 +195,7 @@ namespace Diplomatie
         /// Base pixel size per kind, multiplied by the scale. Kind 0 at 1.25 gives 320x80. Kinds 7
         /// to 12 share the keyboard size, and kind 13 or higher returns (-1,-1) with no scaling.
         /// </summary>
-        private Vector2 setSize(int kind, float scale)
+        private Vector2 computeSize(int kind, float scale)
         {
             Vector2 value = new Vector2();
 
@@ -264,7 +262,7 @@ namespace Diplomatie
             int nb = _Nb[page];
             _Pos[page, nb] = pos;
             _Kind[page, nb] = kind;
-            _Size[page, nb] = setSize(kind, scale);
+            _Size[page, nb] = computeSize(kind, scale);
 
                        
 

@@ -31,7 +31,7 @@ namespace Diplomatie
         /// Index is the player slot 0..3. Joining and rebinding read and write this array directly,
         /// so any new device code must also be handled in check(), checkPlayer() and moveButton().
         /// </summary>
-        int[] _Control; // 0 = no one; 1 = keyboard; 2 = you know...
+        int[] _Control; // 0 = no one; 1 = keyboard; 2 = gamepad
         /// <summary>
         /// Snapshot taken by setOldControl() and restored by UpdateControl() when a finished level
         /// returns to the campaign page.
@@ -104,9 +104,9 @@ namespace Diplomatie
         public Point getCursorCase()
         {
             Point pos = getControlSlave().getMousePos();
-            Vector2 bg = _D.getWindow().getStart();
-            Vector2 mo = new Vector2(bg.X + pos.X, bg.Y + pos.Y);
-            return _D.posToCase(mo);
+            Vector2 start = _D.getWindow().getStart();
+            Vector2 mouse = new Vector2(start.X + pos.X, start.Y + pos.Y);
+            return _D.posToCase(mouse);
         }
         internal bool inPause()
         {
@@ -139,7 +139,7 @@ namespace Diplomatie
             {
                 for (int a = 0; a < 4; a++)
                 {
-                    if (_G.getUI().isPlaying(a))
+                    if (isPlaying(a))
                     {
                         // A gamepad player whose pad drops out forces the pause page.
                         // checkGamePress still runs this frame, but the menu takes over from the
@@ -187,7 +187,7 @@ namespace Diplomatie
                     _D.getSound().playMusic(0);
                     // Restores the device assignments saved in setOldControl(), undoing joins or
                     // changes made during the level.
-                    _G.getUI().UpdateControl();
+                    UpdateControl();
                 }
             }
             else if (check(player, "Back", true, true) || check(player, "Start", true, true))
@@ -263,7 +263,7 @@ namespace Diplomatie
                     {
                         if (_Control[i] == 1)
                         {
-                            addKeybord();
+                            addKeyboard();
                         }
                         _Control[i] = 2;//Manette
                         return i;
@@ -302,7 +302,7 @@ namespace Diplomatie
 					{
 						if (_Control[i] == 1)
 						{
-							addKeybord();
+							addKeyboard();
 						}
 						_Control[i] = 2;//Manette
 						return i;
@@ -319,7 +319,7 @@ namespace Diplomatie
         /// Gives the keyboard to the lowest free slot. If all four are taken, the keyboard player
         /// is dropped.
         /// </summary>
-        private void addKeybord()
+        private void addKeyboard()
         {
             bool find = false;
             for (int i = 0; i < 4; i++)
@@ -395,10 +395,10 @@ namespace Diplomatie
             {
                 // Start is tried first so that A is only tested for a join when no Start press
                 // claimed a slot.
-                int check = checkPlayer("Start", true, true);
-                if (check == -1)
-                    check = checkPlayer("A", true, true);
-                if (check != -1)
+                int joined = checkPlayer("Start", true, true);
+                if (joined == -1)
+                    joined = checkPlayer("A", true, true);
+                if (joined != -1)
                 {
                     setLangage(button.X);
                     setPage(1);
@@ -430,12 +430,11 @@ namespace Diplomatie
             {
                 if (check("Start", true, true) || check("A", true, true))
                 {
-                    Point t = _Button.getActual();
                     // Pages 2 and 4 are multi-screen help pages: A advances X until the last
                     // screen (2 and 3 respectively), then leaves. From the pause menu, page 2
                     // returns to pause page 10.
                     if (button.X < 2)
-                        _Button.setActual(new Point(t.X + 1, t.Y));
+                        _Button.setActual(new Point(button.X + 1, button.Y));
                     else
                     {
                         if (_Menu == 1)
@@ -472,9 +471,8 @@ namespace Diplomatie
             {
                 if (check("Start", true, true) || check("A", true, true))
                 {
-                    Point t = _Button.getActual();
                     if (button.X < 3)
-                        _Button.setActual(new Point(t.X + 1, t.Y));
+                        _Button.setActual(new Point(button.X + 1, button.Y));
                     else
                     {
                         setPage(1);
