@@ -40,9 +40,9 @@ namespace Diplomatie
         {
             // A negative index from getToRead means there is no dialogue to show, so the box and
             // its prompt are skipped; the two checks below also depend on this index.
-            int pos = this._D.getText().getToRead(0);
-            Vector2 pop = new Vector2(70, 225);
-            if (pos > -1)
+            int dialogue = this._D.getText().getToRead(0);
+            Vector2 textPos = new Vector2(70, 225);
+            if (dialogue > -1)
             {
                 _DrawSlave.setRectangle(_DrawSlave._THUD[4], 0, 0, 1, 2);
                 Color col = Color.White;
@@ -50,8 +50,8 @@ namespace Diplomatie
                 string text;
                 for (int i = 0; i < 6; i++)
                 {
-                    text = this._D.getText().getDialogue(pos, i);
-                    _DrawSlave.draw(text, new Vector2(pop.X, pop.Y + 22 * i), Color.Black, 0.5f);
+                    text = this._D.getText().getDialogue(dialogue, i);
+                    _DrawSlave.draw(text, new Vector2(textPos.X, textPos.Y + 22 * i), Color.Black, 0.5f);
                 }
                 // The console build always shows the Start icon; on PC it shows only when player 0
                 // uses control type 2, and otherwise shows text entry 16.
@@ -69,7 +69,7 @@ namespace Diplomatie
             }
             // Dialogue index 3 gets the three action bindings of player 0 drawn beside its lines:
             // gamepad button icons for control type 2, or the quoted key names for control type 1.
-            if (pos == 3)
+            if (dialogue == 3)
             {
                 if (this._G.getUI().getControl(0) == 2)
                 {
@@ -92,9 +92,9 @@ namespace Diplomatie
             }
             // Dialogue indices 12 to 15 show an icon from the decoration sheet. Example: index 12
             // gives (12 - 6) * 16 = 96.
-            if (pos > 11 && pos < 16)
+            if (dialogue > 11 && dialogue < 16)
             {
-                _DrawSlave.setDecoRectangle((pos - 6) * 16);
+                _DrawSlave.setDecoRectangle((dialogue - 6) * 16);
                 _DrawSlave.draw(_DrawSlave._TDeco, new Vector2(60, 211), Color.White, 0.5f, 0f);
             }
         }
@@ -141,9 +141,8 @@ namespace Diplomatie
                         _DrawSlave.draw(_DrawSlave._TMini, pos, color, 0.5f, 0f); //mode basique
                         drawMiniMap(pos);
                         full = true;
-                        int time = this._D.getPlayTime();
                         // The round time counts down from 300, as on a player's own minimap panel.
-                        time = 300 - time;
+                        int time = 300 - this._D.getPlayTime();
                         _DrawSlave.draw("" + time, new Vector2(pos.X + 10, pos.Y + 90), Color.White, 0.5f);
                     }
                 }
@@ -243,10 +242,10 @@ namespace Diplomatie
             {
                 // Remaining time assumes a 300-second round, the same figure used by the shared
                 // minimap panel in drawInterface.
-                int TN = 300 - this._D.getPlayTime();
+                int timeLeft = 300 - this._D.getPlayTime();
                 // Score is remaining seconds times gold, divided by 100 with integer truncation.
                 // Example: 120 seconds left and 250 gold gives 120 * 250 / 100 = 300.
-                int score = (TN * this._D.getNPC().getGold(num)) / 100;
+                int score = (timeLeft * this._D.getNPC().getGold(num)) / 100;
                 _DrawSlave.draw("Score: ", new Vector2(pos.X + 75, pos.Y + 30), Color.White, 0.5f);
                 _DrawSlave.draw("" + score, new Vector2(pos.X + 75, pos.Y + 50), Color.White, 0.5f);
             }
@@ -318,9 +317,9 @@ namespace Diplomatie
         internal void DrawMenu()
         {
             UI UI = this._G.getUI();
-            int pos = UI.getPage();
+            int page = UI.getPage();
             // The page 6 backgrounds are drawn before the buttons so the buttons end up on top.
-            if (pos == 6)
+            if (page == 6)
             {
                 for (int i = 0; i < 4; i++)
                 {
@@ -330,16 +329,16 @@ namespace Diplomatie
             }
 
             drawButtons(); //dessine les btn du menu actuel
-            if (pos == 0) { DrawLogo(); }
-            if (pos == 2) { drawMenuHelp(); }
-            if (pos == 3) { drawOptions(); }
-            if (pos == 4) { drawCredits(); }
-            if (pos == 6) { drawController(); }
-            if (pos == 7) { drawQuest(); }
-            if (pos == 10) { drawPause(); }
+            if (page == 0) { DrawLogo(); }
+            if (page == 2) { drawMenuHelp(); }
+            if (page == 3) { drawOptions(); }
+            if (page == 4) { drawCredits(); }
+            if (page == 6) { drawController(); }
+            if (page == 7) { drawQuest(); }
+            if (page == 10) { drawPause(); }
             // The title, page 1 and pause pages have no back prompt at the bottom; pause draws its
             // own through drawQuit(1).
-            if (pos != 0 && pos != 1 && pos != 10) { drawQuit(0); } 
+            if (page != 0 && page != 1 && page != 10) { drawQuit(0); } 
             
         }
 
@@ -497,9 +496,9 @@ namespace Diplomatie
 
         private void drawController()
         {
-            bool d = this._G.getUI().inPause();
+            bool paused = this._G.getUI().inPause();
             //dessine les zones des template
-            if (d)
+            if (paused)
             {
                 for (int j = 0; j < 4; j++)
                 {
@@ -533,7 +532,7 @@ namespace Diplomatie
                 }
                 if (!this._G.getUI().isPlaying(j))
                 {
-                    if (!d)
+                    if (!paused)
                     {
                         _DrawSlave.draw(this._D.getText().getText(52), new Vector2(pos.X + 10, pos.Y + 15), Color.Black, 0.6f);
                         _DrawSlave.draw(this._D.getText().getText(25), new Vector2(pos.X + 10, pos.Y + 250), Color.Black, 0.4f);
@@ -545,7 +544,7 @@ namespace Diplomatie
                 }
                 else
                 {
-                    if (!d)
+                    if (!paused)
                     {
                         // val - 1 assumes a playing slot has a control value of 1 or more; a value
                         // of 0 here would index -1.
@@ -663,7 +662,7 @@ namespace Diplomatie
             float scale;
             Texture2D texture;
             string text;
-            Point info = this._G.getUI().getButton().getInfo();
+            Point info = b.getInfo();
             for (int i = 0; i < info.X; i++)
             {
                 for (int j = 0; j < info.Y; j++)

@@ -2,6 +2,7 @@ using System;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
+using DataType;
 
 namespace Diplomatie
 {
@@ -104,14 +105,14 @@ namespace Diplomatie
 
                     Vector2 pos2 = _D.getAttack().getPos(att);
                     pos2 = new Vector2(pos2.X - start.X, pos2.Y - start.Y);
-                    int att_NPC = _D.getAttack().getNPC(att);
-                    // Team colour 7 is used for attacks from NPCs that are not being played.
-                    int nb = 7;
-                    if (_G.getUI().isPlaying(att_NPC))
+                    int attNPC = _D.getAttack().getNPC(att);
+                    // Red is used for attacks from NPCs that are not being played.
+                    int color = (int)eColor.Red;
+                    if (_G.getUI().isPlaying(attNPC))
                     {
-                        nb = _D.getInfo().getColor(att_NPC);
+                        color = _D.getInfo().getColor(attNPC);
                     }
-                    Color teamColor = _DrawSlave.getTeamColor(nb);
+                    Color teamColor = _DrawSlave.getTeamColor(color);
                     int pas = _D.getAttack().getAnimationPas(att);
                     // Each of the six hex directions turns the sprite by 60 degrees, with
                     // direction 1 unrotated. Picture 9 is never rotated.
@@ -146,7 +147,6 @@ namespace Diplomatie
             _DrawSlave.setHexRectangle(ground);
             _DrawSlave.draw(_DrawSlave._THex, screenPos, col, 0.55f, 0);
             int exit = _D.getMap().getExit(pos);
-            int deco = _D.getMap().getDeco(pos);
             if (exit != -1)
             {
                 Point dungeonPos = _D.getDungeon().getMapPos();
@@ -182,9 +182,8 @@ namespace Diplomatie
         private void drawDeco(Point pos, Vector2 screenPos)
         {
             int deco = _D.getMap().getDeco(pos);
-            Vector2 decoPos = new Vector2(0,0);
             _DrawSlave.setDecoRectangle(deco);
-            Vector2 pos2 = new Vector2(screenPos.X - decoPos.X + 3, screenPos.Y - decoPos.Y + 5);
+            Vector2 pos2 = new Vector2(screenPos.X + 3, screenPos.Y + 5);
             _DrawSlave.draw(_DrawSlave._TDeco, pos2, Color.White, 0.45f, 0);
         }
 
@@ -213,7 +212,6 @@ namespace Diplomatie
             Vector2 NPCSize;
             int classe = NPC.getClasse(num);
             int direction = NPC.getDirection(num);
-            int team = NPC.getTeam(num);
             float scale = info.getScale(classe);
             int kind = info.getPicture(classe);
             int color = info.getColor(classe);            
@@ -231,11 +229,10 @@ namespace Diplomatie
                 screenPos = new Vector2(screenPos.X, screenPos.Y + 10);             
             }
             Point animation = _D.getNPC().getAnimation(num);
-            int t = direction ;
             // direction/3 picks which block of 3 rows to use: 0 for directions 0..2 and 1 for
             // 3..5. animation.Y picks the row inside that block.
             _DrawSlave.setRectangle(_DrawSlave._TNPC[kind,0],animation.X,
-                animation.Y + 3 * (t/3), 4, 6); //endroit du carré dans la feuille
+                animation.Y + 3 * (direction/3), 4, 6); //endroit du carré dans la feuille
 
             _DrawSlave.draw(_DrawSlave._TNPC[kind, 0], screenPos, Color.White, scale, 0); //image
 
@@ -249,15 +246,15 @@ namespace Diplomatie
         {            
             for (int i = 0; i < 4; i++ )
             {
-                int diff = _D.getNPC().getSpecial(num, i);
-                if (diff > 0)
+                int special = _D.getNPC().getSpecial(num, i);
+                if (special > 0)
                 {
                     // Special value 8 has no icon. Other values map to sheet index (10 +
-                    // diff/8)*16 + diff%8 + 6; for example diff 3 gives 169.
-                    if (diff != 8)
+                    // special/8)*16 + special%8 + 6; for example special 3 gives 169.
+                    if (special != 8)
                     {
                         Vector2 pos2 = new Vector2(screenPos.X - 7 + i * 14, screenPos.Y - 24);
-                        _DrawSlave.setDecoRectangle(((10 + diff / 8) * 16) + (diff % 8) + 6);
+                        _DrawSlave.setDecoRectangle(((10 + special / 8) * 16) + (special % 8) + 6);
                         _DrawSlave.draw(_DrawSlave._TDeco, pos2, Color.White, 0.3f, 0);
                     }
                 }

@@ -141,7 +141,7 @@ namespace Diplomatie
         public void setDecoRectangle(int deco)
         {
             // The deco index runs row by row: deco 35 is column 3, row 2.
-            _Rect = new Rectangle((int)(deco % 16) * _DecoRect.X, (int)(deco / 16) * _DecoRect.Y, _DecoRect.X, _DecoRect.Y);
+            _Rect = new Rectangle(deco % 16 * _DecoRect.X, deco / 16 * _DecoRect.Y, _DecoRect.X, _DecoRect.Y);
         }
         internal void setHexRectangle(int ground)
         {
@@ -191,16 +191,16 @@ namespace Diplomatie
         /*
          * texture du HUD
          */
-        internal Texture2D getHUDPicture(int _type)
+        internal Texture2D getHUDPicture(int kind)
         {
-            // Types 0..4 are HUD frames, 5..6 language flags, 7..12 level icons; anything else
+            // Kinds 0..4 are HUD frames, 5..6 language flags, 7..12 level icons; anything else
             // falls back to the first background.
-            if (_type < 5)
-                return _THUD[_type];
-            if (_type < 7)
-                return _TCountry[_type - 5];
-            if (_type < 13)
-                return _TLevel[_type - 7];
+            if (kind < 5)
+                return _THUD[kind];
+            if (kind < 7)
+                return _TCountry[kind - 5];
+            if (kind < 13)
+                return _TLevel[kind - 7];
             return _TBack[0];
         }
 
@@ -234,17 +234,16 @@ namespace Diplomatie
                 return new Color(128, 128, 128);
             if (team == 20)
                 return new Color(255, 255, 255);
-            type = team / 6;
             team = team - type * 6 + 1;
             int r, g, b;
             r = minMax.X;
             g = minMax.X;
             b = minMax.X;
-            if (((int)team % 2) == 1)
+            if ((team % 2) == 1)
                 b = minMax.Y;
-            if (((int)(team / 2)) % 2 == 1)
+            if ((team / 2) % 2 == 1)
                 r = minMax.Y;
-            if (((int)(team / 4)) % 2 == 1)
+            if ((team / 4) % 2 == 1)
                 g = minMax.Y;
 
             return new Color(r, g, b);
