@@ -47,7 +47,7 @@ namespace Diplomatie
         /// </summary>
         internal void setScreenSize()
         {
-            GraphicsDeviceManager _Graphics = new GraphicsDeviceManager(this);
+            GraphicsDeviceManager graphics = new GraphicsDeviceManager(this);
 
             int Width = 800;
             foreach (DisplayMode D in GraphicsAdapter.DefaultAdapter.SupportedDisplayModes)
@@ -67,23 +67,23 @@ namespace Diplomatie
             {
                 // The scale is relative to a 600-pixel-high layout, shrunk by 0.9. For a height of
                 // 720 it is 720 / 600 * 0.9 = 1.08.
-                _Scale = (float)_ScreenSize.Height / (float)600 * 0.9f;
+                _Scale = _ScreenSize.Height / 600f * 0.9f;
             }
 
             _ViewPort = new Viewport(_ScreenSize);
 
-            _Graphics.PreferredBackBufferWidth = _ScreenSize.Width;
-            _Graphics.PreferredBackBufferHeight = _ScreenSize.Height;
+            graphics.PreferredBackBufferWidth = _ScreenSize.Width;
+            graphics.PreferredBackBufferHeight = _ScreenSize.Height;
 
             if (!XBOX)
             {
-                _Graphics.IsFullScreen = true;
+                graphics.IsFullScreen = true;
             }
-            _Graphics.ApplyChanges();
+            graphics.ApplyChanges();
             
             // The viewport is set after ApplyChanges so that it matches the back buffer just
             // created.
-            _Graphics.GraphicsDevice.Viewport = new Viewport(_ScreenSize);
+            graphics.GraphicsDevice.Viewport = new Viewport(_ScreenSize);
 
             if (XBOX)
             {

@@ -73,8 +73,7 @@ namespace Diplomatie
             // strips the "file:\" prefix that remains, leaving a local path.
             _Path = System.Reflection.Assembly.GetExecutingAssembly().GetName().CodeBase;
             _Path = Path.GetDirectoryName(_Path);
-            int end = _Path.Length;
-            _Path = _Path.Substring(6, end - 6);
+            _Path = _Path.Substring(6);
         }
 
         private string getFilename()
@@ -130,12 +129,6 @@ namespace Diplomatie
             }
             else
             {
-                //find file name
-
-
-                string gameName = _G.gameName;
-
-
                 if (device != null && device.IsConnected)
                 {
                     // Open a storage container.
@@ -147,7 +140,7 @@ namespace Diplomatie
                         // "no saves". Disposing the container, also when the file fails to open,
                         // commits changes and releases it.
                         using (StorageContainer container = OpenContainer(device, _G.gameName))
-                        using (Stream fileStream = container.OpenFile(gameName + ".sav", FileMode.Open))
+                        using (Stream fileStream = container.OpenFile(_G.gameName + ".sav", FileMode.Open))
                         {
                             XmlSerializer xmlSer = new XmlSerializer(typeof(SaveInfo));
 
@@ -200,18 +193,11 @@ namespace Diplomatie
             {
                 try
                 {
-
-                    //find file name
-
-
-                    string gameName = _G.gameName;
-
-
                     if (device != null && device.IsConnected)
                     {
                         // Open a storage container; disposing it commits changes.
                         using (StorageContainer container = OpenContainer(device, _G.gameName))
-                        using (Stream fileStream = container.OpenFile(gameName + ".sav", FileMode.Create))
+                        using (Stream fileStream = container.OpenFile(_G.gameName + ".sav", FileMode.Create))
                         {
 
                             XmlSerializer xmlSer = new XmlSerializer(typeof(SaveInfo));

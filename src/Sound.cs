@@ -122,29 +122,29 @@ namespace Diplomatie
         }
 
         /// <summary>
-        /// Fades the current track over its last five seconds, then starts a different one. g is
-        /// compared against the track length truncated to whole seconds.
+        /// Fades the current track over its last five seconds, then starts a different one. The
+        /// elapsed time is compared against the track length truncated to whole seconds.
         /// </summary>
         internal void updateSlow()
         {
             if(_Num != -1)
             {
                 float volume;
-                int g = _G.getTime() - _Start;
+                int elapsed = _G.getTime() - _Start;
                 int max = (int)_Music[_Num].Duration.TotalSeconds;
                 // Strict bounds keep the fade inside the last five seconds and away from the
                 // switch at max.
-                if (g > (max - 5) && g < max)
+                if (elapsed > (max - 5) && elapsed < max)
                 {
                     // Fades linearly from the setting. At 4 seconds left, 0.2 * 4 = 0.8 of the
                     // setting, which setMusicPlayerVolume then quarters again. The stored setting
                     // is left untouched, so the next track plays at full setting.
-                    volume = (float)0.2 * (max - g) * _VolumeMusic;
+                    volume = 0.2f * (max - elapsed) * _VolumeMusic;
                     setMusicPlayerVolume(volume);
                 }
                 // Once the track length has passed, the next track starts, and playMusic restores
                 // the volume.
-                if (g >= max)
+                if (elapsed >= max)
                 {
                     chooseMusic();
                 }
