@@ -142,17 +142,17 @@ namespace Diplomatie
 
             // A projectile moves _Move pixels along its direction each tick. If it would leave the
             // map, it is removed without moving.
-            Vector2 N = new Vector2(_Pos[num].X + Dir.X * _Move[num], _Pos[num].Y + Dir.Y * _Move[num]);
-            Point NCase = _D.posToCase(N);    
-            if (_D.getMap().inBorder(NCase))
+            Vector2 Next = new Vector2(_Pos[num].X + Dir.X * _Move[num], _Pos[num].Y + Dir.Y * _Move[num]);
+            Point NextCase = _D.posToCase(Next);    
+            if (_D.getMap().inBorder(NextCase))
             {
                 if (isAlive(num))
                 {
                     // The map keeps its own per-tile record of attacks, so the old tile entry is
                     // removed before the position changes and the new one is added after.
                     _D.getMap().deleteAttack(Case, num);
-                    _Pos[num] = N;
-                    _D.getMap().addAttack(NCase, num);
+                    _Pos[num] = Next;
+                    _D.getMap().addAttack(NextCase, num);
                     if (attack(num))
                     {
                         delete(num);
