@@ -6,7 +6,7 @@ namespace Diplomatie
 {
     /// <summary>
     /// La classe Data rassemble les autres classes Window, Text, Attack, Sound.
-    /// Elle sert de racine. Quand on veut accéder aux données, on passe par Data qui appelera son underling.
+    /// Elle sert de racine. Quand on veut accéder aux données, on passe par Data qui appellera le composant concerné.
     /// </summary>
     class Data
     {
@@ -452,7 +452,7 @@ namespace Diplomatie
             {
                 if (kind == 2) //l'attaque est une boule de feu
                 {
-                    //ajase cela dans la classe Attak, map aura seulement une référence vers Attaqck;
+                    //la balle est gérée par la classe Attack, map aura seulement une référence vers Attack;
                     Point temp = _NPC.getCase(NPC);
                     Vector2 pos2 = caseToPos(temp);
                     // A bullet starts on the attacker's own cell and travels outward in direction
